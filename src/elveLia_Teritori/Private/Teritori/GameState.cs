@@ -1,0 +1,13 @@
+namespace Teritori
+{
+    public enum GameState
+    {
+        Menu,
+        Tutorial,
+        Options,
+        Credits,
+        Game,
+        GameOver,
+        ExitGame
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Teritori
+{
+    public static class Program
+    {
+
+        [STAThread]
+        static void Main()
+        {
+            using (var game = new Game1())
+                game.Run();
+        }
+    }
+}
