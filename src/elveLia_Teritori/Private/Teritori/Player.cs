@@ -238,6 +238,8 @@ namespace Teritori
         {
             PlayerAnimation = animation;
             Position = position;
+            movement = 0;
+            movementCount = 0;
             Active = true;
             Health = 1;
             this.field = field;
