@@ -21,6 +21,7 @@ namespace Teritori
 
         Menu gameMenu;
         Tutorial gameTutorial = new Tutorial();
+        Options gameOptions = new Options();
 
         Field field = new Field();
 
@@ -61,6 +62,8 @@ namespace Teritori
         public int pId4;
 
         public Boolean SPlayer = false;
+        public Boolean MusicMute = false;
+        public Boolean SFXMute = false;
 
         public Player[] player = new Player[4];
 
@@ -144,6 +147,7 @@ namespace Teritori
         {
             gameMenu.LoadContent(this.Content);
             gameTutorial.LoadContent(this.Content);
+            gameOptions.LoadContent(this.Content);
 
             spriteBatch = new SpriteBatch(GraphicsDevice);
             device = graphics.GraphicsDevice;
@@ -479,6 +483,11 @@ namespace Teritori
                 gameTutorial.Update(Keyboard.GetState(), unselectPlayer);
             }
 
+            else if (gameState == GameState.Options)
+            {
+                gameOptions.Update(Keyboard.GetState(), unselectPlayer, selectPlayer, ref MusicMute, ref SFXMute);
+            }
+
             else if (gameState == GameState.GameOver)
             {
                 gameMenu.UpdateEndScreen(Keyboard.GetState(), unselectPlayer, titlecardMusic, p ,Winner, Tie);
@@ -533,6 +542,11 @@ namespace Teritori
             if (gameState == GameState.Tutorial)
             {
                 gameTutorial.DrawTutorial(spriteBatch, screenWidth, screenHeight);
+            }
+
+            if (gameState == GameState.Options)
+            {
+                gameOptions.DrawOptions(spriteBatch, screenWidth, screenHeight);
             }
 
             if (gameState == GameState.GameOver)

@@ -55,6 +55,7 @@ namespace Teritori
             MenuItems.Add("3 PLAYERS");
             MenuItems.Add("4 PLAYERS");
             MenuItems.Add("HOW TO PLAY");
+            MenuItems.Add("OPTIONS");
             MenuItems.Add("EXIT");
             Iterator = 0;
             InfoText = string.Empty;
@@ -135,6 +136,11 @@ namespace Teritori
                         Game1.gameState = GameState.Tutorial;                        
                     }
                     else if (Iterator == 5)
+                    {
+                        unselectPlayer.Play();
+                        Game1.gameState = GameState.Options;
+                    }
+                    else if (Iterator == 6)
                     {
                         selectPlayer.Play();
                         Game1.gameState = GameState.ExitGame;

@@ -20,6 +20,8 @@ namespace Teritori
         SpriteFont menufont;
 
         Keys keyPressed;
+
+        bool isSpaceBarPressed = false;
                
         public int Iterator
         {
@@ -69,7 +71,7 @@ namespace Teritori
             return OptItems[index];
         }
 
-        public void Update(KeyboardState input, SoundEffect unselectPlayer, SoundEffect selectPlayer, bool MusicMute, bool SFXMute)
+        public void Update(KeyboardState input, SoundEffect unselectPlayer, SoundEffect selectPlayer, ref bool MusicMute, ref bool SFXMute)
         {
             KeyboardState keyboard = Keyboard.GetState();
             if (keyboard.IsKeyUp(keyPressed))
@@ -90,7 +92,10 @@ namespace Teritori
             }
 
             if (input.IsKeyDown(Keys.Space))
+                isSpaceBarPressed = true;
+            else if (isSpaceBarPressed)
             {
+                isSpaceBarPressed = false;
                 if (Iterator == 0)
                 {
                     if (!MusicMute)
@@ -103,15 +108,16 @@ namespace Teritori
                         OptItems[0] = "MUSIC : OFF";
                         MediaPlayer.Stop();
                     }
-                    if(MusicMute)
+                    else
                     {
                         if (!SFXMute)
                         {
                             selectPlayer.Play();
                         }
-                        MusicMute = true;
+                        MusicMute = false;
                         OptItems[0] = "MUSIC : ON";
                     }       
+                    MediaPlayer.IsMuted = MusicMute;
                     
                 }
                 if (Iterator == 1)
@@ -120,8 +126,9 @@ namespace Teritori
                     {
                         selectPlayer.Play();
                     }
-                    SFXMute = true;
-                    OptItems[1] = "SOUND FX : OFF";
+                    SFXMute = !SFXMute;
+                    OptItems[1] = SFXMute ? "SOUND FX : OFF" : "SOUND FX : ON";
+                    SoundEffect.MasterVolume = SFXMute ? 0.0f : 1.0f;
                 }
                 if (Iterator == 2)
                 {
@@ -143,10 +150,14 @@ namespace Teritori
 
             batch.DrawString(menufont, Title, new Vector2(screenWidth / 2 - menufont.MeasureString(Title).X / 2, 50), Color.White);
 
-            int initItemYPos = 420;
+            int initItemYPos = 250;
             for (int i = 0; i < GetNumberOfOptions(); i++)
             {
                 Color color = Color.White;
+                if (i == Iterator)
+                {
+                    color = Color.Red;
+                }
                 //DrawString, lag som blir sentrert på skjermen
                 batch.DrawString(menufont, GetItem(i), new Vector2(screenWidth / 2 - menufont.MeasureString(GetItem(i)).X / 2, initItemYPos), color);
                 initItemYPos += 28;
