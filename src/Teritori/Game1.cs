@@ -53,7 +53,7 @@ namespace Teritori
 
         Song Winner;
         Song Tie;
-        int p;
+        int endScreenFrame;
 
         public int pId;
         public int pId1;
@@ -490,8 +490,8 @@ namespace Teritori
 
             else if (gameState == GameState.GameOver)
             {
-                gameMenu.UpdateEndScreen(Keyboard.GetState(), unselectPlayer, titlecardMusic, p ,Winner, Tie);
-                p += 1;
+                gameMenu.UpdateEndScreen(Keyboard.GetState(), unselectPlayer, titlecardMusic, endScreenFrame ,Winner, Tie);
+                endScreenFrame += 1;
             }
 
             else if (gameState == GameState.Game)
@@ -526,7 +526,7 @@ namespace Teritori
 
             if (anyCanMove == false)
             {
-                p = 0;
+                endScreenFrame = 0;
                 MediaPlayer.Stop();
                 gameState = GameState.GameOver;
             }

@@ -175,7 +175,7 @@ namespace Teritori
             batch.End();
         }
 
-        public void UpdateEndScreen(KeyboardState input, SoundEffect unselectPlayer, Song titlecardMusic, int p, Song Winner, Song Draw)
+        public void UpdateEndScreen(KeyboardState input, SoundEffect unselectPlayer, Song titlecardMusic, int endScreenFrame, Song Winner, Song Draw)
         {
             KeyboardState keyboard = Keyboard.GetState();
             if (keyboard.IsKeyUp(keyPressed))
@@ -184,7 +184,7 @@ namespace Teritori
             if (keyboard.IsKeyDown(keyPressed))
                 return;
 
-            if(p==0)
+            if(endScreenFrame==0)
             {
                 if (winnerAnimation != 0)
                 {
