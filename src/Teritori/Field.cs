@@ -28,12 +28,12 @@ namespace Teritori
             tile6 = texture6;
         }
 
-        public void Check(Player player, int playCA, int points)
+        public void Check(Player player, int playerCharacter, int points)
         {
             int w = (int)((player.Position.X + 42 - 21 - 202) / 42);
             int h = (int)((player.Position.Y + 42 - 21 - 30) / 42);
 
-            tileVisit[w, h] = playCA;
+            tileVisit[w, h] = playerCharacter;
         }
 
         public Boolean MoveBlock(float x, float y)

@@ -79,7 +79,7 @@ namespace Teritori
 
         public Texture2D[] winnerScreen = new Texture2D[7];
 
-        public int[] playCA = new int[4];
+        public int[] playerCharacter = new int[4];
         public int[] points = new int[4];
 
         Random rnd = new Random();
@@ -228,22 +228,22 @@ namespace Teritori
             if (playerActive[0] == true)
             {
                 player[0].Initialize(characterMove[pId1], playerposition, field);
-                playCA[0] = pId1;
+                playerCharacter[0] = pId1;
             }
             if (playerActive[1] == true)
             {
                 player[1].Initialize(characterMove[pId2], playerposition1, field);
-                playCA[1] = pId2;
+                playerCharacter[1] = pId2;
             }
             if (playerActive[2] == true)
             {
                 player[2].Initialize(characterMove[pId3], playerposition2, field);
-                playCA[2] = pId3;
+                playerCharacter[2] = pId3;
             }
             if (playerActive[3] == true)
             {
                 player[3].Initialize(characterMove[pId4], playerposition3, field);
-                playCA[3] = pId4;
+                playerCharacter[3] = pId4;
             }
 
             for (int i = 0; i < 4; ++i)
@@ -502,7 +502,7 @@ namespace Teritori
                 {
                     if (playerActive[i] == true)
                     {
-                        field.Check(player[i], playCA[i], points[i]);
+                        field.Check(player[i], playerCharacter[i], points[i]);
                     }
                 }
             }

@@ -219,7 +219,7 @@ namespace Teritori
         {
             Player winner;
             winner = game.player[0];
-            winnerAnimation = game.playCA[0];
+            winnerAnimation = game.playerCharacter[0];
             string playerWon;
             
             for(int p=1; p<game.player.Length; p++)
@@ -229,7 +229,7 @@ namespace Teritori
                     if (game.player[p].points > winner.points)
                     {
                         winner = game.player[p];
-                        winnerAnimation = game.playCA[p];
+                        winnerAnimation = game.playerCharacter[p];
                     }
                     else if (game.player[p].points == winner.points)
                     {

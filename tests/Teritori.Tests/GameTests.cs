@@ -166,7 +166,7 @@ namespace Teritori.Tests
                 Frames(1);
                 Assert.Equal(GameState.Game, Game1.gameState);
                 Assert.All(game.playerActive, active => Assert.True(active));
-                Assert.Equal(4, game.playCA.Distinct().Count());
+                Assert.Equal(4, game.playerCharacter.Distinct().Count());
                 Assert.Equal(Corners(), game.player.Select(p => p.Position));
                 Frames(40);
                 Assert.Equal(Corners()[0], game.player[0].Position);
@@ -191,7 +191,7 @@ namespace Teritori.Tests
                     Choose(count - 1);
                     Assert.Equal(GameState.Game, Game1.gameState);
                     Assert.Equal(count, game.playerActive.Count(a => a));
-                    Assert.Equal(count, game.playCA.Take(count).Distinct().Count());
+                    Assert.Equal(count, game.playerCharacter.Take(count).Distinct().Count());
                     for (int i = 0; i < count; i++)
                     {
                         Vector2[] before = game.player.Select(p => p.Position).ToArray();
@@ -319,7 +319,7 @@ namespace Teritori.Tests
                     {
                         game.playerActive[i] = i < points.Length;
                         game.player[i].points = i < points.Length ? points[i] : 0;
-                        game.playCA[i] = i + 1;
+                        game.playerCharacter[i] = i + 1;
                     }
                     menu.DrawEndScreen(batch, 800, 480, null, null);
                     return menu.InfoText;
