@@ -45,7 +45,7 @@ namespace Teritori
             get { return PlayerAnimation.FrameHeight; }
         }
 
-        public void Movement(int k, SoundEffect tileTake, bool SPlayer)
+        public void Movement(int playerNumber, SoundEffect tileTake, bool SPlayer)
         {
             //leser av knappene for keyboard og xbox control
             currentKeyboardState = Keyboard.GetState();
@@ -53,7 +53,7 @@ namespace Teritori
 
             canMove = !field.MoveBlock(Position.X - 42, Position.Y) || !field.MoveBlock(Position.X + 42, Position.Y) || !field.MoveBlock(Position.X, Position.Y - 42) || !field.MoveBlock(Position.X, Position.Y + 42);
 
-            if (!SPlayer || k == 0)
+            if (!SPlayer || playerNumber == 0)
             {
                 if (canMove)
                 {
@@ -108,7 +108,7 @@ namespace Teritori
             else if (SPlayer)
             {
                 
-                if (k == 1 || k == 2 || k == 3)
+                if (playerNumber == 1 || playerNumber == 2 || playerNumber == 3)
                 {
                     if (movement == 0)
                     {
@@ -176,7 +176,7 @@ namespace Teritori
             if (movementCount == 1)
             {
                 points++;
-                point[k]++;
+                point[playerNumber]++;
                 
             }
            
