@@ -220,7 +220,7 @@ namespace Teritori
             Player winner;
             winner = game.player[0];
             winnerAnimation = game.playerCharacter[0];
-            string playerWon;
+            string continueText;
             
             for(int p=1; p<game.player.Length; p++)
             {
@@ -255,8 +255,8 @@ namespace Teritori
                 
                 batch.DrawString(menufont, InfoText, new Vector2(screenWidth / 2 - menufont.MeasureString(InfoText).X / 2,284 ), Color.White);
 
-            playerWon = ("HIT SPACE BAR TO CONTINUE");
-            batch.DrawString(menufont, playerWon, new Vector2(screenWidth / 2 - menufont.MeasureString(playerWon).X / 2, 400), Color.White);           
+            continueText = "HIT SPACE BAR TO CONTINUE";
+            batch.DrawString(menufont, continueText, new Vector2(screenWidth / 2 - menufont.MeasureString(continueText).X / 2, 400), Color.White);           
             batch.End();
         }
     }
