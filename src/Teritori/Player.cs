@@ -57,8 +57,8 @@ namespace Teritori
             {
                 if (canMove)
                 {
-                    Position.X += (float)(currentGamePadState.ThumbSticks.Left.X * playerMoveSpeed);
-                    Position.Y -= (float)(currentGamePadState.ThumbSticks.Left.Y * playerMoveSpeed);
+                    Position.X += currentGamePadState.ThumbSticks.Left.X * playerMoveSpeed;
+                    Position.Y -= currentGamePadState.ThumbSticks.Left.Y * playerMoveSpeed;
                     if (movement == 0)
                     {
                         if (currentKeyboardState.IsKeyDown(leftKey) || currentGamePadState.DPad.Left == ButtonState.Pressed)
