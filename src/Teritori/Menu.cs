@@ -14,7 +14,7 @@ namespace Teritori
         int iterator;
         Texture2D menubg;
         Game1 game;
-        int winnerAnimation;
+        int winnerCharacter;
         bool isSpaceBarPressed = false;
 
         public string InfoText { get; set; }
@@ -186,13 +186,13 @@ namespace Teritori
 
             if(endScreenFrame==0)
             {
-                if (winnerAnimation != 0)
+                if (winnerCharacter != 0)
                 {
                     game.PlayMusic(Winner);
                     MediaPlayer.IsRepeating = false;
                 }
                     
-                if (winnerAnimation == 0)
+                if (winnerCharacter == 0)
                 {
                     game.PlayMusic(Draw);
                     MediaPlayer.IsRepeating = false;
@@ -219,7 +219,7 @@ namespace Teritori
         {
             Player winner;
             winner = game.player[0];
-            winnerAnimation = game.playerCharacter[0];
+            winnerCharacter = game.playerCharacter[0];
             string continueText;
             
             for(int p=1; p<game.player.Length; p++)
@@ -229,12 +229,12 @@ namespace Teritori
                     if (game.player[p].points > winner.points)
                     {
                         winner = game.player[p];
-                        winnerAnimation = game.playerCharacter[p];
+                        winnerCharacter = game.playerCharacter[p];
                     }
                     else if (game.player[p].points == winner.points)
                     {
                         winner = game.player[p];
-                        winnerAnimation = 0;
+                        winnerCharacter = 0;
                     }
                     
                 }
@@ -242,9 +242,9 @@ namespace Teritori
 
           
             batch.Begin();
-            batch.Draw(game.winnerScreen[winnerAnimation], new Rectangle(0, 0, screenWidth, screenHeight), Color.White);
+            batch.Draw(game.winnerScreen[winnerCharacter], new Rectangle(0, 0, screenWidth, screenHeight), Color.White);
             ////--SPILLER VUNNET?
-            if (winnerAnimation == 0)
+            if (winnerCharacter == 0)
             {
                 InfoText = "IT'S A DRAW";
             }
